@@ -1,0 +1,60 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CrossbowProjectile : MonoBehaviour
+{
+    public GameObject projectile;
+    public float vertAngle;
+    public float speed = 40f;
+
+    Stack<GameObject> firedProjectiles = new Stack<GameObject>();
+    public float destroyTimer = 5f;
+    public float pistolDamage = 10f;
+
+    public void Fire (Transform player)
+    {
+        transform.LookAt(player);
+        GameObject obj = Instantiate(projectile) ;
+        // The vertical force grows with distance, e.g. 20 m with vertAngle 0.5 gives a factor of
+        // 4; a vertAngle of 0 divides by zero.
+        float distance = Vector3.Distance(transform.position, player.position) / (vertAngle*10);
+        obj.transform.position = this.transform.position;
+        obj.transform.eulerAngles = transform.eulerAngles;
+        
+        Rigidbody rb = obj.GetComponent<Rigidbody>();
+        Vector3 force = new Vector3 (transform.forward.x, transform.forward.y*distance, transform.forward.z);
+        rb.AddForce(force * speed);
+        firedProjectiles.Push(obj);
+        
+        // Each call starts one timed cleanup, and each cleanup pops the latest projectile, not the
+        // one it was started for.
+        StartCoroutine("CleanUp", destroyTimer);
+    }
+
+    public void FirePistol (Transform player)
+    {
+        // NameToLayer gives a layer index, not a mask, and the ray points along world forward, not
+        // towards the player.
+        if (!Physics.Raycast (transform.position, Vector3.forward, 100, LayerMask.NameToLayer("Player")))
+                
+                player.gameObject.GetComponent<StatTracking>().TakeDamage(pistolDamage);
+        
+        print("Gun shot");
+    }
+        
+    // Cleanup method to get rid of old projectiles with a max time
+    IEnumerator CleanUp (float maxTime)
+    {
+        yield return new WaitForSeconds (maxTime);
+        // Pops only when the timer ends; the stack keeps the newest projectile on top.
+        Destroy (firedProjectiles.Pop());
+    }
+
+
+    // for debug
+    void OnCollisionEnter(Collision collision)
+    {
+        print (transform.name + " hit " + collision.transform.name);
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class LevelStateMachine : MonoBehaviour
+{
+    /// <summary>
+    /// Only states can read the current state; external code may still replace it.
+    /// </summary>
+    public ILevelState CurrentState
+    {
+        private get;
+        set;
+    }
+
+    public GameObject pauseMenu;
+
+    /// <summary>
+    /// The level always begins in RunningState.
+    /// </summary>
+    void Start()
+    {
+        CurrentState = new RunningState(this);
+    }
+
+    void Update()
+    {
+        CurrentState.Update();
+    }
+
+    public void Pause()
+    {
+        CurrentState.Pause();
+    }
+
+    public void Options()
+    {
+
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class LevelTestCamera : MonoBehaviour {
+
+    float speed = 1f;
+    float rotationSpeed = 60f;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	/// <summary>
+	/// Debug fly camera: arrow/WASD axes rotate and Space moves forward.
+	/// </summary>
+	void FixedUpdate () {
+        float mouseX = Input.GetAxis("Horizontal") * rotationSpeed * Time.fixedDeltaTime;
+        float mouseY = Input.GetAxis("Vertical") * rotationSpeed * Time.fixedDeltaTime;
+        transform.Rotate(-1f * mouseY, mouseX, 0);
+        if (Input.GetKey(KeyCode.Space))
+        {
+            // Translate defaults to local space, so forward is applied relative to the current
+            // rotation; speed is per physics step.
+            transform.Translate(speed * transform.forward);
+        }
+    }
+}
