@@ -19,6 +19,12 @@ public class LevelStateMachine : MonoBehaviour
     void Start()
     {
         CurrentState = new RunningState(this);
+        StatTracking.PlayerDeath += PlayerDied;
+    }
+
+    void PlayerDied()
+    {
+        CurrentState = new GameOverState(this);
     }
 
     void Update()

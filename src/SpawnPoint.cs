@@ -65,7 +65,7 @@ public class SpawnPoint : MonoBehaviour {
 	{
         activated = true;
         activeTimer = 0;
-		GameObject a = Instantiate (enemy, this.transform.position, Quaternion.identity);
+		GameObject a = Instantiate (enemy, this.transform.position, Quaternion.identity, this.transform);
         spawnedEnemy = a;
         a.transform.parent = this.transform;
 		this.movement = a.GetComponent<AbstractNPCStateMachine> ();

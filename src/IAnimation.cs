@@ -1,0 +1,5 @@
+public interface IAnimation
+{
+    void StartAnimation();
+    void StopAnimation();
+}

@@ -1,0 +1,57 @@
+// Stand-in for Unity's navigation agent (UnityEngine.AI), for running the game's scripts without
+// Unity: the agent walks straight to its destination, with no nav mesh.
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : MonoBehaviour
+    {
+        Vector3 target;
+        bool hasTarget;
+        public float speed = 3.5f;
+        public float stoppingDistance;
+
+        public bool isStopped { get; set; }
+
+        public Vector3 destination
+        {
+            get { return hasTarget ? target : transform.position; }
+            set
+            {
+                target = value;
+                hasTarget = true;
+            }
+        }
+
+        public float remainingDistance
+        {
+            get { return Vector3.Distance(transform.position, destination); }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            destination = target;
+            return true;
+        }
+
+        public void Stop()
+        {
+            isStopped = true;
+        }
+
+        public void Resume()
+        {
+            isStopped = false;
+        }
+
+        void Update()
+        {
+            Vector3 way = destination - transform.position;
+            if (isStopped || way.sqrMagnitude < 1e-8f)
+                return;
+            float step = speed * Time.deltaTime;
+            transform.position = step >= way.magnitude ? destination : transform.position + way.normalized * step;
+            way.y = 0f;
+            if (way.sqrMagnitude > 1e-8f)
+                transform.rotation = Quaternion.LookRotation(way);
+        }
+    }
+}
