@@ -51,9 +51,7 @@ public static class Program
         for (int i = 0; i < frames && !Host.QuitRequested; i++)
         {
             Input.Set(held, axes, mouse);
-            if (i == 0)
-                actions.ForEach(Act);
-            Host.Frame();
+            Host.Frame(i == 0 ? () => actions.ForEach(Act) : null);
         }
         if (screen)
             Console.Write(Screen());

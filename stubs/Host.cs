@@ -82,6 +82,10 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.time = 0f;
             Cursor.visible = true;
+            Screen.currentResolution = Screen.resolutions[1];
+            Screen.fullScreen = true;
+            QualitySettings.vSyncCount = 1;
+            AudioListener.volume = 1f;
             Input.Set(new string[0], new Dictionary<string, float>(), Vector3.zero);
             Input.Set(new string[0], new Dictionary<string, float>(), Vector3.zero);
             Physics.touching.Clear();
@@ -111,8 +115,9 @@ namespace UnityEngine
             AwakeAll(objects.GetRange(before, objects.Count - before));
         }
 
-        // Runs one frame, as the engine's player loop does.
-        public static void Frame()
+        // Runs one frame, as the engine's player loop does. The UI's events come in Update, after
+        // Start, as the engine's EventSystem sends them.
+        public static void Frame(Action events = null)
         {
             frame++;
             Time.deltaTime = FrameTime * Time.timeScale;
@@ -132,6 +137,8 @@ namespace UnityEngine
                 Broadcast("FixedUpdate");
                 Physics.Step();
             }
+            if (events != null)
+                events();
             Broadcast("Update");
             RunRoutines();
             Broadcast("LateUpdate");

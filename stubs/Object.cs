@@ -512,7 +512,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized)
+                    if (f.IsDefined(typeof(NonSerializedAttribute)))
                         continue;
                     bool userField = f.IsPublic || f.IsDefined(typeof(SerializeField));
                     if (engine || t.Assembly == typeof(Object).Assembly || userField)
