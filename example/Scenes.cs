@@ -146,7 +146,8 @@ public static class Scenes
         GameObject guard = Host.MakePrefab(Guard("Guard", "FirePistol", route, bolt));
         SpawnPoint("GuardSpawn", new Vector3(20f, 1f, 0f), guard, false);
         SpawnPoint("CrossbowSpawn", new Vector3(-20f, 1f, 0f), Host.MakePrefab(Guard("CrossbowGuard", "Fire", crossbowRoute, bolt)), false);
-        SpawnPoint("SleeperSpawn", new Vector3(30f, 1f, 0f), guard, true);
+        // A sleeper keeps its post: with no route, only its spawn point sends it anywhere once it is idle.
+        SpawnPoint("SleeperSpawn", new Vector3(30f, 1f, 0f), Host.MakePrefab(Guard("Guard", "FirePistol", new Transform[0], bolt)), true);
         SpawnPoint("WorkerSpawn", new Vector3(14f, 1f, 8f), Host.MakePrefab(Guard("Worker", null, workerRoute, null)), false);
         Make("HidingSpot1", new Vector3(14f, 1f, 26f)).tag = "Hiding Spot";
         Make("HidingSpot2", new Vector3(26f, 1f, 8f)).tag = "Hiding Spot";

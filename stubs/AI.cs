@@ -21,9 +21,14 @@ namespace UnityEngine.AI
             }
         }
 
+        // 0 once there, as Update counts it, whatever rounding a parent's transform adds.
         public float remainingDistance
         {
-            get { return Vector3.Distance(transform.position, destination); }
+            get
+            {
+                float distance = Vector3.Distance(transform.position, destination);
+                return distance < 1e-4f ? 0f : distance;
+            }
         }
 
         public bool SetDestination(Vector3 target)

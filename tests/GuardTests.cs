@@ -1,0 +1,301 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+public class GuardTests
+{
+    static IAIState State(GameObject npc)
+    {
+        return npc.GetComponent<AbstractNPCStateMachine>().CurrentState;
+    }
+
+    // Leaves only the guards of the spawn points named.
+    static void Keep(params string[] spawns)
+    {
+        foreach (string spawn in new[] { "GuardSpawn", "CrossbowSpawn", "SleeperSpawn", "WorkerSpawn" })
+            Play.Find(spawn).SetActive(Array.IndexOf(spawns, spawn) >= 0);
+    }
+
+    static void Put(GameObject go, float x, float z)
+    {
+        go.transform.position = new Vector3(x, 1f, z);
+    }
+
+    static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.InRange(Vector3.Distance(expected, actual), 0f, 0.01f);
+    }
+
+    [Fact]
+    public void ArmedGuardPatrolsShootsChasesSearchesAndPatrolsAgain()
+    {
+        Play.Level();
+        Keep("GuardSpawn");
+        GameObject guard = Play.Guard("Guard"), player = Play.Player;
+        Play.Run("*30");
+        Near(Play.Find("Waypoint1").transform.position, guard.transform.position);
+        Play.Run("*290");
+        Near(Play.Find("Waypoint2").transform.position, guard.transform.position);
+        Play.Run("*100");
+        Assert.InRange(guard.transform.position.z, 1f, 9f);
+        player.transform.position = guard.transform.position + guard.transform.forward * 5f + guard.transform.right * 3f;
+        Vector3 sighting = player.transform.position;
+        Play.Run("*2");
+        Assert.IsType<AIShootingState>(State(guard));
+        Assert.Equal(1, AlertSystem.NumberOfAlerts);
+        Vector3 at = guard.transform.position;
+        Play.Run("*50");
+        Near(at, guard.transform.position);
+        Assert.InRange(Vector3.Angle(guard.transform.forward, sighting - at), 0f, 2f);
+        Put(player, -50f, -50f);
+        Play.Run("*100");
+        Assert.IsType<AIChasingState>(State(guard));
+        Near(sighting, guard.transform.position);
+        Play.Run("*220");
+        Assert.IsType<AISearchAreaState>(State(guard));
+        Vector3 spot = guard.GetComponent<NavMeshAgent>().destination;
+        Assert.Contains(guard.GetComponent<EnemySight>().hidingSpotsInRange, t => t.position == spot);
+        Assert.Equal(1, AlertSystem.NumberOfAlerts);
+        Play.Run("*400");
+        Assert.IsType<AIPatrollingState>(State(guard));
+        Assert.Equal(0, AlertSystem.NumberOfAlerts);
+    }
+
+    [Fact]
+    public void PistolShotHurtsAndCrossbowBoltSticksThenGoes()
+    {
+        Play.Level();
+        Keep("GuardSpawn", "CrossbowSpawn");
+        GameObject player = Play.Player;
+        Put(player, 20f, 5f);
+        Play.Run("*2");
+        Assert.Equal(90, player.GetComponent<StatTracking>().Health);
+        Play.Find("GuardSpawn").SetActive(false);
+        Put(player, -20f, 6f);
+        Play.Run("*2");
+        GameObject bolt = Play.Find("Bolt(Clone)");
+        Assert.True(bolt.GetComponent<Rigidbody>().velocity.z > 0f);
+        Play.Run("*10");
+        Assert.Same(player.transform, bolt.transform.parent);
+        Assert.Null(bolt.GetComponent<Rigidbody>());
+        Assert.Null(bolt.GetComponent<Collider>());
+        Put(player, -20f, -50f);
+        Play.Run("*230");
+        Assert.NotNull(Play.Find("Bolt(Clone)"));
+        Play.Run("*20");
+        Assert.Null(Play.Find("Bolt(Clone)"));
+    }
+
+    [Fact]
+    public void UnarmedGuardFetchesAidThenHidesAndGoesAgainOnANewSighting()
+    {
+        Play.Level();
+        Keep("GuardSpawn", "WorkerSpawn");
+        GameObject guard = Play.Guard("Guard"), worker = Play.Guard("Worker"), player = Play.Player;
+        Put(player, 14f, 12f);
+        Play.Run("*2");
+        Assert.IsType<AIPassiveFindingAidState>(State(worker));
+        Put(player, -50f, -50f);
+        Play.Run("*100");
+        Assert.InRange(Vector3.Distance(worker.transform.position, guard.transform.position), 0f, 0.5f);
+        Play.Run("*300");
+        Assert.IsType<AIChasingState>(State(guard));
+        Near(new Vector3(14f, 1f, 12f), guard.GetComponent<EnemySight>().personalLastSighting);
+        Assert.IsType<AIPassiveHidingState>(State(worker));
+        Near(Play.Find("HidingSpot2").transform.position, worker.transform.position);
+        player.transform.position = worker.transform.position + worker.transform.forward * 3f;
+        Play.Run("*2");
+        Assert.IsType<AIPassiveFindingAidState>(State(worker));
+    }
+
+    [Fact]
+    public void HitLastsAFrameStunFreezesAndAFatalHitKills()
+    {
+        Play.Level();
+        Keep("GuardSpawn", "SleeperSpawn");
+        GameObject guard = Play.Guard("Guard"), player = Play.Player, sleeper = Play.Find("SleeperSpawn").transform.GetChild(0).gameObject;
+        AIMovement sm = guard.GetComponent<AIMovement>();
+        NPCHealth health = guard.GetComponent<NPCHealth>();
+        Play.Run("*60");
+        IAIState patrol = sm.CurrentState;
+        Assert.False(health.TakeDamage(40f));
+        Assert.IsType<NPCHitState>(sm.CurrentState);
+        Play.Run("");
+        Assert.Same(patrol, sm.CurrentState);
+        health.Stun(1f);
+        Vector3 at = guard.transform.position;
+        Play.Run("*45");
+        Assert.IsType<NPCStunState>(sm.CurrentState);
+        Near(at, guard.transform.position);
+        Play.Run("*10");
+        Assert.Same(patrol, sm.CurrentState);
+        Assert.True(guard.transform.position.z > at.z);
+        player.transform.position = guard.transform.position + guard.transform.forward * 5f;
+        Play.Run("*2");
+        Assert.Equal(1, AlertSystem.NumberOfAlerts);
+        Assert.True(health.TakeDamage(60f));
+        Assert.Equal(0, AlertSystem.NumberOfAlerts);
+        Assert.True(sm.nav.isStopped);
+        sleeper.GetComponent<NPCHealth>().TakeDamage(100f);
+        at = guard.transform.position;
+        Play.Run("*550");
+        Near(at, guard.transform.position);
+        Assert.Equal(2, Play.Find("GuardSpawn").transform.childCount);
+        Assert.Equal(1, Play.Find("SleeperSpawn").transform.childCount);
+    }
+
+    [Fact]
+    public void SpawnPointsSpawnRespawnSpawnAtOnceAndRecallSleepers()
+    {
+        Play.Level();
+        GameObject guard = Play.Guard("Guard"), sleeper = Play.Find("SleeperSpawn").transform.GetChild(0).gameObject;
+        AIMovement sm = guard.GetComponent<AIMovement>();
+        Assert.Same(Play.Get<SpawnPoint>("GuardSpawn"), sm.spawnPoint);
+        Assert.Equal(new[] { Play.Find("Waypoint1").transform, Play.Find("Waypoint2").transform }, sm.patrolWayPoints);
+        guard.GetComponent<NPCHealth>().TakeDamage(100f);
+        Put(sleeper, 30f, 6f);
+        Play.Run("*490");
+        Assert.Equal(1, Play.Find("GuardSpawn").transform.childCount);
+        Play.Run("*20");
+        Assert.Equal(2, Play.Find("GuardSpawn").transform.childCount);
+        Play.Get<SpawnPoint>("CrossbowSpawn").InstantSpawn();
+        Assert.Equal(2, Play.Find("CrossbowSpawn").transform.childCount);
+        Play.Run("*880");
+        Near(new Vector3(30f, 1f, 6f), sleeper.transform.position);
+        Play.Run("*150");
+        Assert.InRange(sleeper.transform.position.z, 0.5f, 5.5f);
+        Play.Run("*150");
+        Assert.True(sleeper == null);
+    }
+
+    [Fact]
+    public void ChasingGuardShootsOnSeeingThePlayerAgain()
+    {
+        Play.Level();
+        Keep("GuardSpawn");
+        GameObject guard = Play.Guard("Guard"), player = Play.Player;
+        Put(player, 20f, 5f);
+        Play.Run("*2");
+        Put(player, -50f, -50f);
+        Play.Run("*2");
+        Assert.IsType<AIChasingState>(State(guard));
+        Put(player, 20f, 5f);
+        Play.Run("*2");
+        Assert.IsType<AIShootingState>(State(guard));
+    }
+
+    [Fact]
+    public void AfterThePlayersDeathGuardsPatrolAndIgnoreHim()
+    {
+        Play.Level();
+        Keep("GuardSpawn", "WorkerSpawn");
+        GameObject guard = Play.Guard("Guard"), worker = Play.Guard("Worker"), player = Play.Player;
+        Put(player, 16f, 12f);
+        Play.Run("*2");
+        Assert.IsType<AIShootingState>(State(guard));
+        Assert.IsType<AIPassiveFindingAidState>(State(worker));
+        Put(player, -50f, -50f);
+        Play.Run("*2");
+        Assert.IsType<AIChasingState>(State(guard));
+        player.GetComponent<StatTracking>().Kill();
+        Put(player, 16f, 12f);
+        Play.Run("*20");
+        Assert.True(guard.GetComponent<EnemySight>().playerInSight);
+        Assert.IsType<AIPatrollingState>(State(guard));
+        Assert.IsType<AIPassivePatrollingState>(State(worker));
+    }
+
+    [Fact]
+    public void GuardsDoNotSeeAPlayerInAnUnknownDisguise()
+    {
+        Play.Level();
+        Keep("GuardSpawn", "CrossbowSpawn");
+        GameObject guard = Play.Guard("Guard"), body = Play.Guard("CrossbowGuard"), player = Play.Player;
+        body.GetComponent<NPCHealth>().TakeDamage(100f);
+        player.transform.position = body.transform.position;
+        Play.Run("");
+        Play.Run("E");
+        Assert.False(body.activeSelf);
+        Put(player, 20f, 5f);
+        Play.Run("*3");
+        Assert.False(guard.GetComponent<EnemySight>().playerInSight);
+        Assert.IsType<AIPatrollingState>(State(guard));
+        Play.Get<LastPlayerSighting>("GameController").knownDisguises.Add("CrossbowGuard");
+        Play.Run("*2");
+        Assert.IsType<AIShootingState>(State(guard));
+    }
+
+    [Fact]
+    public void AlertsCountEachAlertedGuardAndNeverGoBelowZero()
+    {
+        Play.Level();
+        Keep("GuardSpawn", "SleeperSpawn");
+        Put(Play.Player, 25f, 8f);
+        Play.Run("*2");
+        Assert.Equal(2, AlertSystem.NumberOfAlerts);
+        Play.Guard("Guard").GetComponent<NPCHealth>().TakeDamage(100f);
+        Assert.Equal(1, AlertSystem.NumberOfAlerts);
+        AlertSystem.RemoveAlert(3);
+        Assert.Equal(0, AlertSystem.NumberOfAlerts);
+        Assert.False(AlertSystem.HasAlert);
+    }
+
+    [Fact]
+    public void EnemySoundPlaysEachClipOnItsAnimationEvent()
+    {
+        Play.Level();
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        foreach (string message in new[] { "FootStepSound", "AttackSound", "HitSound", "DeathSound" })
+            Play.Guard("Worker").SendMessage(message);
+        Console.SetOut(console);
+        Assert.Equal("[audio] Worker footstep\n[audio] Worker attack\n[audio] Worker hit\n[audio] Worker death\n", output.ToString().Replace("\r", ""));
+    }
+
+    [Fact]
+    public void SightNeedsRangeFieldOfViewAndAClearLine()
+    {
+        Play.Level();
+        Keep("GuardSpawn");
+        GameObject player = Play.Player, wall = Play.Find("Wall");
+        EnemySight sight = Play.Guard("Guard").GetComponent<EnemySight>();
+        Put(player, 20f, 13.5f);
+        Play.Run("");
+        Assert.False(sight.playerInSight);
+        Put(player, 12f, 1f);
+        Play.Run("");
+        Assert.False(sight.playerInSight);
+        Put(wall, 20f, 4f);
+        Put(player, 20f, 8f);
+        Play.Run("");
+        Assert.False(sight.playerInSight);
+        Assert.Equal(Play.Get<LastPlayerSighting>("GameController").resetPosition, sight.personalLastSighting);
+        Put(wall, 0f, 15f);
+        Play.Run("");
+        Assert.True(sight.playerInSight);
+        Near(player.transform.position, sight.personalLastSighting);
+    }
+
+    [Fact]
+    public void AidIsTheOtherLivingArmedGuardsAndSpotsWithinViewRadius()
+    {
+        Play.Level();
+        Keep("CrossbowSpawn", "SleeperSpawn", "WorkerSpawn");
+        GameObject crossbow = Play.Guard("CrossbowGuard"), worker = Play.Guard("Worker");
+        EnemySight sight = worker.GetComponent<EnemySight>();
+        var aid = sight.aidInRange;
+        Put(crossbow, 14f, 12f);
+        Put(worker, 14f, 17f);
+        Play.Run("");
+        Assert.Equal(new[] { crossbow.transform }, sight.aidInRange);
+        Assert.Equal(new[] { Play.Find("HidingSpot1").transform }, sight.hidingSpotsInRange);
+        Assert.Empty(crossbow.GetComponent<EnemySight>().aidInRange);
+        crossbow.GetComponent<NPCHealth>().TakeDamage(100f);
+        Play.Run("");
+        Assert.Empty(sight.aidInRange);
+        Assert.Same(aid, sight.aidInRange);
+    }
+}
