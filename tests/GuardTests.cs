@@ -23,11 +23,6 @@ public class GuardTests
         go.transform.position = new Vector3(x, 1f, z);
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.InRange(Vector3.Distance(expected, actual), 0f, 0.01f);
-    }
-
     [Fact]
     public void ArmedGuardPatrolsShootsChasesSearchesAndPatrolsAgain()
     {
@@ -35,9 +30,9 @@ public class GuardTests
         Keep("GuardSpawn");
         GameObject guard = Play.Guard("Guard"), player = Play.Player;
         Play.Run("*30");
-        Near(Play.Find("Waypoint1").transform.position, guard.transform.position);
+        Play.Near(Play.Find("Waypoint1").transform.position, guard.transform.position);
         Play.Run("*290");
-        Near(Play.Find("Waypoint2").transform.position, guard.transform.position);
+        Play.Near(Play.Find("Waypoint2").transform.position, guard.transform.position);
         Play.Run("*100");
         Assert.InRange(guard.transform.position.z, 1f, 9f);
         player.transform.position = guard.transform.position + guard.transform.forward * 5f + guard.transform.right * 3f;
@@ -47,12 +42,12 @@ public class GuardTests
         Assert.Equal(1, AlertSystem.NumberOfAlerts);
         Vector3 at = guard.transform.position;
         Play.Run("*50");
-        Near(at, guard.transform.position);
+        Play.Near(at, guard.transform.position);
         Assert.InRange(Vector3.Angle(guard.transform.forward, sighting - at), 0f, 2f);
         Put(player, -50f, -50f);
         Play.Run("*100");
         Assert.IsType<AIChasingState>(State(guard));
-        Near(sighting, guard.transform.position);
+        Play.Near(sighting, guard.transform.position);
         Play.Run("*220");
         Assert.IsType<AISearchAreaState>(State(guard));
         Vector3 spot = guard.GetComponent<NavMeshAgent>().destination;
@@ -102,9 +97,9 @@ public class GuardTests
         Assert.InRange(Vector3.Distance(worker.transform.position, guard.transform.position), 0f, 0.5f);
         Play.Run("*300");
         Assert.IsType<AIChasingState>(State(guard));
-        Near(new Vector3(14f, 1f, 12f), guard.GetComponent<EnemySight>().personalLastSighting);
+        Play.Near(new Vector3(14f, 1f, 12f), guard.GetComponent<EnemySight>().personalLastSighting);
         Assert.IsType<AIPassiveHidingState>(State(worker));
-        Near(Play.Find("HidingSpot2").transform.position, worker.transform.position);
+        Play.Near(Play.Find("HidingSpot2").transform.position, worker.transform.position);
         player.transform.position = worker.transform.position + worker.transform.forward * 3f;
         Play.Run("*2");
         Assert.IsType<AIPassiveFindingAidState>(State(worker));
@@ -128,7 +123,7 @@ public class GuardTests
         Vector3 at = guard.transform.position;
         Play.Run("*45");
         Assert.IsType<NPCStunState>(sm.CurrentState);
-        Near(at, guard.transform.position);
+        Play.Near(at, guard.transform.position);
         Play.Run("*10");
         Assert.Same(patrol, sm.CurrentState);
         Assert.True(guard.transform.position.z > at.z);
@@ -141,7 +136,7 @@ public class GuardTests
         sleeper.GetComponent<NPCHealth>().TakeDamage(100f);
         at = guard.transform.position;
         Play.Run("*550");
-        Near(at, guard.transform.position);
+        Play.Near(at, guard.transform.position);
         Assert.Equal(2, Play.Find("GuardSpawn").transform.childCount);
         Assert.Equal(1, Play.Find("SleeperSpawn").transform.childCount);
     }
@@ -163,7 +158,7 @@ public class GuardTests
         Play.Get<SpawnPoint>("CrossbowSpawn").InstantSpawn();
         Assert.Equal(2, Play.Find("CrossbowSpawn").transform.childCount);
         Play.Run("*880");
-        Near(new Vector3(30f, 1f, 6f), sleeper.transform.position);
+        Play.Near(new Vector3(30f, 1f, 6f), sleeper.transform.position);
         Play.Run("*150");
         Assert.InRange(sleeper.transform.position.z, 0.5f, 5.5f);
         Play.Run("*150");
@@ -276,7 +271,7 @@ public class GuardTests
         Put(wall, 0f, 15f);
         Play.Run("");
         Assert.True(sight.playerInSight);
-        Near(player.transform.position, sight.personalLastSighting);
+        Play.Near(player.transform.position, sight.personalLastSighting);
     }
 
     [Fact]

@@ -42,6 +42,11 @@ public static class Play
         return GameObject.Find(name).GetComponent<T>();
     }
 
+    public static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
+    }
+
     public static GameObject Player
     {
         get { return GameObject.FindWithTag("Player"); }

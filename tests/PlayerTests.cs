@@ -10,11 +10,6 @@ using Xunit;
 
 public class PlayerTests
 {
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
-    }
-
     static Vector3 Heading(Transform t)
     {
         Vector3 forward = t.forward;
@@ -36,17 +31,17 @@ public class PlayerTests
         Play.Run("*30");
         // Sideways and backwards are held to half speed.
         Play.Run("Horizontal=1 LeftShift *40");
-        Near(new Vector3(3.75f, 0f, 0f), move.currentVelocity);
+        Play.Near(new Vector3(3.75f, 0f, 0f), move.currentVelocity);
         Play.Run("*30");
         Play.Run("Vertical=-1 LeftShift *40");
-        Near(new Vector3(0f, 0f, -3.75f), move.currentVelocity);
+        Play.Near(new Vector3(0f, 0f, -3.75f), move.currentVelocity);
         Play.Run("*30");
         Play.Run("Mouse_X=1 *10");
         Play.Run("");
-        Near(Heading(Camera.main.transform), player.forward);
+        Play.Near(Heading(Camera.main.transform), player.forward);
         Vector3 start = player.position;
         Play.Run("Vertical=1 *20");
-        Near(player.forward, (player.position - start).normalized);
+        Play.Near(player.forward, (player.position - start).normalized);
     }
 
     [Fact]
@@ -85,15 +80,15 @@ public class PlayerTests
         Play.Run("Aim Mouse_X=1 *5");
         Play.Run("Aim *30");
         Assert.True(manager.IsCurrentBehaviour(aim.GetBehaviourCode()));
-        Near(aim.aimCamOffset, orbit.smoothCamOffset);
-        Near(Heading(Camera.main.transform), player.transform.forward);
+        Play.Near(aim.aimCamOffset, orbit.smoothCamOffset);
+        Play.Near(Heading(Camera.main.transform), player.transform.forward);
         Assert.Contains(Host.Drawn, d => d.StartsWith("texture"));
         Play.Run("Aim Fire3");
         Play.Run("Aim *30");
-        Near(new Vector3(-0.8f, 0f, -1f), orbit.smoothCamOffset);
+        Play.Near(new Vector3(-0.8f, 0f, -1f), orbit.smoothCamOffset);
         Play.Run("*30");
         Assert.False(manager.IsCurrentBehaviour(aim.GetBehaviourCode()));
-        Near(orbit.camOffset, orbit.smoothCamOffset);
+        Play.Near(orbit.camOffset, orbit.smoothCamOffset);
         Assert.DoesNotContain(Host.Drawn, d => d.StartsWith("texture"));
     }
 
@@ -319,7 +314,7 @@ public class PlayerTests
         Play.Run("mouse=100,200");
         Vector2 indicator = ((RectTransform)Play.Find("Input Indicator").transform).anchoredPosition;
         Assert.Equal(new Vector3(100f, 200f, 0f), (Vector3)indicator);
-        Near(Camera.main.ScreenToWorldPoint(new Vector3(100f, 200f, 0f)), Play.Find("MouseMarker").transform.position);
+        Play.Near(Camera.main.ScreenToWorldPoint(new Vector3(100f, 200f, 0f)), Play.Find("MouseMarker").transform.position);
     }
 
     [Fact]
@@ -344,7 +339,7 @@ public class PlayerTests
         Play.Run("mouse=0,540 Space *3");
         Assert.True(tester.transform.forward.x < 0f);
         Assert.True(guard.GetComponent<NPCHealth>().isDead);
-        Near(new Vector3(0f, 0f, 3f), fly.position);
+        Play.Near(new Vector3(0f, 0f, 3f), fly.position);
         Play.Run("mouse=1920,540 Horizontal=1 *10");
         Assert.True(tester.transform.forward.x > 0f);
         Assert.Equal(1.08f, tester.transform.position.x, 2);
@@ -352,7 +347,7 @@ public class PlayerTests
         Play.Run("Mouse_X=1 Mouse_Y=0.8 *10");
         Assert.Equal(40f, model.eulerAngles.y, 1);
         Assert.Equal(3f, cam.transform.localPosition.y);
-        Near(cam.transform.forward, (follow.focusPoint.position - cam.transform.position).normalized);
+        Play.Near(cam.transform.forward, (follow.focusPoint.position - cam.transform.position).normalized);
 
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
