@@ -27,7 +27,6 @@ namespace UnityEngine
         public static string ActiveScene { get; private set; }
         public static bool QuitRequested { get; internal set; }
         public static List<string> Drawn { get; } = new List<string>();
-        public static List<Exception> Exceptions { get; } = new List<Exception>();
 
         class Routine
         {
@@ -78,7 +77,6 @@ namespace UnityEngine
             pendingScene = null;
             ActiveScene = null;
             QuitRequested = false;
-            Exceptions.Clear();
             Time.timeScale = 1f;
             Time.time = 0f;
             Cursor.visible = true;
@@ -249,7 +247,6 @@ namespace UnityEngine
 
         static void Log(Exception e)
         {
-            Exceptions.Add(e);
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 

@@ -43,8 +43,6 @@ namespace UnityEngine
         }
 
         public bool GetBool(string name) { return values.TryGetValue(StringToHash(name), out object v) && (bool)v; }
-        public float GetFloat(string name) { return values.TryGetValue(StringToHash(name), out object v) ? (float)v : 0f; }
-        public int GetInteger(string name) { return values.TryGetValue(StringToHash(name), out object v) ? (int)v : 0; }
     }
 
     public class AudioClip : Object

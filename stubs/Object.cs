@@ -32,11 +32,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return o != null;
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other == null && destroyed;
@@ -104,10 +99,6 @@ namespace UnityEngine
         internal void SetActiveQuiet(bool value)
         {
             active = value;
-        }
-
-        public GameObject() : this("New Game Object")
-        {
         }
 
         public GameObject(string name, params Type[] types)
@@ -315,7 +306,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
@@ -337,11 +328,6 @@ namespace UnityEngine
                 position = p;
                 rotation = r;
             }
-        }
-
-        public void SetParent(Transform p)
-        {
-            parent = p;
         }
 
         public Transform root
@@ -390,11 +376,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return children[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
 
         public Vector3 TransformDirection(Vector3 direction)
