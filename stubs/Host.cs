@@ -101,14 +101,8 @@ namespace UnityEngine
             }
             int before = objects.Count;
             building = true;
-            try
-            {
-                scenes[name]();
-            }
-            finally
-            {
-                building = false;
-            }
+            scenes[name]();
+            building = false;
             ActiveScene = name;
             AwakeAll(objects.GetRange(before, objects.Count - before));
         }
@@ -135,8 +129,14 @@ namespace UnityEngine
                 Broadcast("FixedUpdate");
                 Physics.Step();
             }
-            if (events != null)
-                events();
+            try
+            {
+                events?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Log(e);
+            }
             Broadcast("Update");
             RunRoutines();
             Broadcast("LateUpdate");
