@@ -85,7 +85,7 @@ namespace UnityEngine
             QualitySettings.vSyncCount = 1;
             AudioListener.volume = 1f;
             Input.Set(new string[0], new Dictionary<string, float>(), Vector3.zero);
-            Input.Set(new string[0], new Dictionary<string, float>(), Vector3.zero);
+            Input.EndFrame();
             Physics.touching.Clear();
         }
 

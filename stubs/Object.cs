@@ -42,11 +42,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Cloner.Clone(original, null, null, null);
