@@ -180,11 +180,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour mb)
-                    Host.Send(mb, methodName);
+                    Host.Send(mb, methodName, value);
         }
 
         public static GameObject Find(string name)

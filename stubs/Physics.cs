@@ -247,8 +247,8 @@ namespace UnityEngine
                     Notify(pair, "OnTriggerEnter");
                 else if (pair.Item1.GetComponentInParent<Rigidbody>() != null || pair.Item2.GetComponentInParent<Rigidbody>() != null)
                 {
-                    Message(pair.Item1, "OnCollisionEnter", new Collision { collider = pair.Item2 });
-                    Message(pair.Item2, "OnCollisionEnter", new Collision { collider = pair.Item1 });
+                    pair.Item1.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = pair.Item2 });
+                    pair.Item2.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = pair.Item1 });
                 }
             }
             foreach (var pair in touching)
@@ -259,15 +259,8 @@ namespace UnityEngine
 
         static void Notify((Collider, Collider) pair, string message)
         {
-            Message(pair.Item1, message, pair.Item2);
-            Message(pair.Item2, message, pair.Item1);
-        }
-
-        static void Message(Collider to, string message, object argument)
-        {
-            foreach (Component c in to.gameObject.components.ToArray())
-                if (c is MonoBehaviour mb)
-                    Host.Send(mb, message, argument);
+            pair.Item1.gameObject.SendMessage(message, pair.Item2);
+            pair.Item2.gameObject.SendMessage(message, pair.Item1);
         }
     }
 }
