@@ -67,7 +67,9 @@ public static class Scenes
         Make("PlayerBody", player.transform).AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { name = "Player" };
         GameObject stab = Trigger("BackstabZone", new Vector3(0f, 1f, 1f), Vector3.one, player.transform);
         stab.AddComponent<Backstab>();
-        GameObject focus = Make("FocusPoint", new Vector3(0f, 2f, 0f), player.transform);
+        // On the orbit camera's centre line at rest (pivot plus camera offset height), so the blink
+        // lands along the line its obstacle check follows.
+        GameObject focus = Make("FocusPoint", new Vector3(0f, 2.7f, 0f), player.transform);
 
         GameObject cam = Make("Main Camera");
         cam.tag = "MainCamera";
@@ -219,10 +221,14 @@ public static class Scenes
         machine.patrolWayPoints = route;
         if (attack != null)
             ((AIMovement)machine).searchWaitTime = 1f;
-        guard.AddComponent<NavMeshAgent>();
+        // An unarmed guard stops about a metre from the aid it runs to.
+        guard.AddComponent<NavMeshAgent>().stoppingDistance = attack == null ? 1f : 0f;
         Animator anim = guard.AddComponent<Animator>();
         if (attack != null)
             anim.AddEvent("Attack1Trigger", attack);
+        anim.AddEvent("Attack1Trigger", "AttackSound");
+        anim.AddEvent("GetHit1Trigger", "HitSound");
+        anim.AddEvent("Death1Trigger", "DeathSound");
         guard.AddComponent<EnemySight>();
         guard.AddComponent<NPCHealth>();
         EnemySound sound = guard.AddComponent<EnemySound>();

@@ -63,8 +63,7 @@ public class AIPatrollingState : AbstractNPCState
             {
                 sm.CurrentState = new AIShootingState(sm);
                 MonoBehaviour.print ("Switching to: " + sm.CurrentState.GetType().ToString() + " from Patrolling");
-                // Shooting sets hasAlert so the alert can be removed when the search ends; chasing
-                // adds one without setting it.
+                // Setting hasAlert lets the alert be removed when the search ends or the guard dies.
                 AlertSystem.AddAlert(1);
                 sm.hasAlert = true;
             }
@@ -74,6 +73,7 @@ public class AIPatrollingState : AbstractNPCState
                 sm.CurrentState = new AIChasingState(sm);
                 MonoBehaviour.print ("Switching to: " + sm.CurrentState.GetType().ToString() + " from Patrolling");
                 AlertSystem.AddAlert(1);
+                sm.hasAlert = true;
             }
         }
     }

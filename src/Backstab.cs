@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class Backstab : MonoBehaviour
@@ -39,7 +40,21 @@ public class Backstab : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        // The left mouse button starts a stab from behind; it is blocked while paused.
+        if (Input.GetKeyDown(KeyCode.Mouse0) && Time.timeScale > 0.2f && !attacking && Triggered)
+        {
+            StunEnemy();
+            StartCoroutine(Stab());
+        }
+    }
+
+    /*
+     * Stands for the stab animation's events: the stun at once, the kill when the stab lands.
+     */
+    IEnumerator Stab()
+    {
+        yield return new WaitForSeconds(0.5f);
+        KillEnemy();
     }
 
     /*

@@ -8,7 +8,7 @@ public class CrossbowProjectile : MonoBehaviour
     public float vertAngle;
     public float speed = 40f;
 
-    Stack<GameObject> firedProjectiles = new Stack<GameObject>();
+    Queue<GameObject> firedProjectiles = new Queue<GameObject>();
     public float destroyTimer = 5f;
     public float pistolDamage = 10f;
 
@@ -25,10 +25,10 @@ public class CrossbowProjectile : MonoBehaviour
         Rigidbody rb = obj.GetComponent<Rigidbody>();
         Vector3 force = new Vector3 (transform.forward.x, transform.forward.y*distance, transform.forward.z);
         rb.AddForce(force * speed);
-        firedProjectiles.Push(obj);
+        firedProjectiles.Enqueue(obj);
         
-        // Each call starts one timed cleanup, and each cleanup pops the latest projectile, not the
-        // one it was started for.
+        // Each call starts one timed cleanup, and each cleanup takes the oldest projectile, the one
+        // it was started for.
         StartCoroutine("CleanUp", destroyTimer);
     }
 
@@ -47,8 +47,7 @@ public class CrossbowProjectile : MonoBehaviour
     IEnumerator CleanUp (float maxTime)
     {
         yield return new WaitForSeconds (maxTime);
-        // Pops only when the timer ends; the stack keeps the newest projectile on top.
-        Destroy (firedProjectiles.Pop());
+        Destroy (firedProjectiles.Dequeue());
     }
 
 

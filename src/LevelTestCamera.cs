@@ -19,9 +19,9 @@ public class LevelTestCamera : MonoBehaviour {
         transform.Rotate(-1f * mouseY, mouseX, 0);
         if (Input.GetKey(KeyCode.Space))
         {
-            // Translate defaults to local space, so forward is applied relative to the current
-            // rotation; speed is per physics step.
-            transform.Translate(speed * transform.forward);
+            // Translate defaults to local space, so local forward is the camera's own forward;
+            // speed is per physics step.
+            transform.Translate(speed * Vector3.forward);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         static Dictionary<int, string> hashNames = new Dictionary<int, string>();
         Dictionary<int, object> values = new Dictionary<int, object>();
-        Dictionary<string, string> events = new Dictionary<string, string>();
+        Dictionary<string, List<string>> events = new Dictionary<string, List<string>>();
 
         public static int StringToHash(string name)
         {
@@ -21,10 +21,12 @@ namespace UnityEngine
             return hash;
         }
 
-        // Ties a trigger to a message, as an animation clip's event would be.
+        // Ties a trigger to a message, as an animation clip's event would be; a trigger may send several.
         public void AddEvent(string trigger, string message)
         {
-            events[trigger] = message;
+            if (!events.ContainsKey(trigger))
+                events[trigger] = new List<string>();
+            events[trigger].Add(message);
         }
 
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
@@ -38,8 +40,9 @@ namespace UnityEngine
         public void SetTrigger(int id)
         {
             values[id] = true;
-            if (events.TryGetValue(hashNames[id], out string message))
-                gameObject.SendMessage(message);
+            if (events.TryGetValue(hashNames[id], out List<string> messages))
+                foreach (string message in messages)
+                    gameObject.SendMessage(message);
         }
 
         public bool GetBool(string name) { return values.TryGetValue(StringToHash(name), out object v) && (bool)v; }

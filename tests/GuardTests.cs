@@ -76,10 +76,15 @@ public class GuardTests
         Assert.Same(player.transform, bolt.transform.parent);
         Assert.Null(bolt.GetComponent<Rigidbody>());
         Assert.Null(bolt.GetComponent<Collider>());
+        // A second bolt a second later; each goes five seconds after it was fired, oldest first.
+        Play.Run("*50");
         Put(player, -20f, -50f);
-        Play.Run("*230");
-        Assert.NotNull(Play.Find("Bolt(Clone)"));
+        Play.Run("*180");
+        Assert.True(bolt != null);
         Play.Run("*20");
+        Assert.True(bolt == null);
+        Assert.NotNull(Play.Find("Bolt(Clone)"));
+        Play.Run("*50");
         Assert.Null(Play.Find("Bolt(Clone)"));
     }
 
@@ -93,16 +98,20 @@ public class GuardTests
         Play.Run("*2");
         Assert.IsType<AIPassiveFindingAidState>(State(worker));
         Put(player, -50f, -50f);
-        Play.Run("*100");
-        Assert.InRange(Vector3.Distance(worker.transform.position, guard.transform.position), 0f, 0.5f);
-        Play.Run("*300");
+        // It hands over on reaching the aid, while the aid still walks its route.
+        Play.Run("*90");
         Assert.IsType<AIChasingState>(State(guard));
         Play.Near(new Vector3(14f, 1f, 12f), guard.GetComponent<EnemySight>().personalLastSighting);
+        Assert.Equal(1, AlertSystem.NumberOfAlerts);
         Assert.IsType<AIPassiveHidingState>(State(worker));
+        Play.Run("*100");
         Play.Near(Play.Find("HidingSpot2").transform.position, worker.transform.position);
         player.transform.position = worker.transform.position + worker.transform.forward * 3f;
         Play.Run("*2");
         Assert.IsType<AIPassiveFindingAidState>(State(worker));
+        // The chasing guard's alert goes with it.
+        guard.GetComponent<NPCHealth>().TakeDamage(100f);
+        Assert.Equal(0, AlertSystem.NumberOfAlerts);
     }
 
     [Fact]
@@ -241,13 +250,19 @@ public class GuardTests
     public void EnemySoundPlaysEachClipOnItsAnimationEvent()
     {
         Play.Level();
+        Keep("GuardSpawn");
+        GameObject guard = Play.Guard("Guard");
         StringWriter output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
-        foreach (string message in new[] { "FootStepSound", "AttackSound", "HitSound", "DeathSound" })
-            Play.Guard("Worker").SendMessage(message);
+        guard.SendMessage("FootStepSound");
+        Put(Play.Player, 20f, 5f);
+        Play.Run("*2");
+        guard.GetComponent<NPCHealth>().TakeDamage(40f);
+        guard.GetComponent<NPCHealth>().TakeDamage(60f);
         Console.SetOut(console);
-        Assert.Equal("[audio] Worker footstep\n[audio] Worker attack\n[audio] Worker hit\n[audio] Worker death\n", output.ToString().Replace("\r", ""));
+        string[] sounds = Array.FindAll(output.ToString().Replace("\r", "").Split('\n'), l => l.StartsWith("[audio]"));
+        Assert.Equal(new[] { "[audio] Guard footstep", "[audio] Guard attack", "[audio] Guard hit", "[audio] Guard death" }, sounds);
     }
 
     [Fact]

@@ -118,9 +118,16 @@ public class PlayerTests
         Play.Run("*100");
         Assert.True(stats.CanBlink);
         Assert.False(blink.endTeleportParticle.isPlaying);
+        // Looking level at the low wall from 6 m, the check ray passes over it, and so does the blink.
+        Play.Find("Wall").transform.position = new Vector3(0f, 1f, 15f);
+        player.transform.position = new Vector3(0f, 1f, 9f);
         Play.Run("Mouse1");
+        Vector3 from = blink.focusPoint.transform.position;
         Play.Run("Mouse1 Jump");
-        Assert.NotEqual(new Vector3(0f, 1f, 0f), player.transform.position);
+        Vector3 to = player.transform.position;
+        Assert.True(to.z > 15.5f, "landed at " + to);
+        RaycastHit hit;
+        Assert.False(Play.Find("Wall").GetComponent<Collider>().Raycast(new Ray(from, to - from), out hit, Vector3.Distance(from, to)));
     }
 
     [Fact]
@@ -218,24 +225,32 @@ public class PlayerTests
     }
 
     [Fact]
-    public void BackstabFromBehindStunsThenKillsTheGuard()
+    public void Mouse0FromBehindStunsThenKillsTheGuardWhoseBodyGivesTheDisguise()
     {
         Play.Level();
         // The guard waits at its first waypoint, facing the way the player does.
         GameObject guard = Play.Guard("CrossbowGuard");
         AbstractNPCStateMachine ai = guard.GetComponent<AbstractNPCStateMachine>();
-        Backstab stab = Play.Get<Backstab>("BackstabZone");
         Play.Player.transform.position = guard.transform.position - new Vector3(0f, 0f, 1.5f);
         Play.Run("");
         guard.transform.rotation = Quaternion.Euler(0f, 35f, 0f);
-        Assert.False(stab.Triggered);
+        Play.Run("Mouse0");
+        Assert.IsNotType<NPCStunState>(ai.CurrentState);
         guard.transform.rotation = Quaternion.Euler(0f, 25f, 0f);
-        Assert.True(stab.Triggered);
-        stab.StunEnemy();
-        Play.Run("*10");
+        Play.Run("Escape");
+        Play.Run("Mouse0");
+        Assert.IsNotType<NPCStunState>(ai.CurrentState);
+        Play.Run("Escape");
+        Play.Run("Mouse0");
         Assert.IsType<NPCStunState>(ai.CurrentState);
-        stab.KillEnemy();
+        Play.Run("*20");
+        Assert.False(guard.GetComponent<NPCHealth>().isDead);
+        Play.Run("*10");
         Assert.True(guard.GetComponent<NPCHealth>().isDead);
+        Play.Player.transform.position = guard.transform.position;
+        Play.Run("");
+        Play.Run("E");
+        Assert.Equal("CrossbowGuard", Play.Player.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh.name);
     }
 
     [Fact]
@@ -344,6 +359,9 @@ public class PlayerTests
         Assert.True(tester.transform.forward.x > 0f);
         Assert.Equal(1.08f, tester.transform.position.x, 2);
         Assert.Equal(12f, fly.eulerAngles.y, 1);
+        Vector3 at = fly.position;
+        Play.Run("Space");
+        Play.Near(at + fly.forward, fly.position);
         Play.Run("Mouse_X=1 Mouse_Y=0.8 *10");
         Assert.Equal(40f, model.eulerAngles.y, 1);
         Assert.Equal(3f, cam.transform.localPosition.y);
