@@ -119,7 +119,13 @@ public static class Scenes
         Objectives documents = pickup.AddComponent<Objectives>();
         documents.objectiveText = "Find the documents";
         Trigger("KillPlane", new Vector3(0f, -10f, 0f), new Vector3(200f, 1f, 200f), null).AddComponent<KillPlane>().stats = stats;
-        Make("Wall", new Vector3(0f, 1f, 15f)).AddComponent<BoxCollider>().size = new Vector3(10f, 3f, 1f);
+        // Blinks stop at the Obstacles layer: a wall ahead and a crate to the side.
+        GameObject wall = Make("Wall", new Vector3(0f, 1f, 15f));
+        wall.layer = ObstaclesLayer;
+        wall.AddComponent<BoxCollider>().size = new Vector3(10f, 3f, 1f);
+        GameObject crate = Make("Crate", new Vector3(-8f, 0.5f, 12f));
+        crate.layer = ObstaclesLayer;
+        crate.AddComponent<BoxCollider>();
         GameObject sun = Make("Sun");
         sun.AddComponent<TimeOfDay>();
         sun.AddComponent<PauseTimeOfDay>();

@@ -28,14 +28,14 @@ public class AIPassiveFindingAidState : AbstractNPCState
             sm.nav.speed = sm.chaseSpeed;
             sm.nav.destination = sm.aid.transform.position;
         } else {
-            // When no aid is in range, sm.aid keeps its earlier value, or null, and the arrival
-            // check below still reads it in the same frame.
+            // With no aid in range there is no one to reach, so the arrival check below is skipped.
             sm.CurrentState = new AIPassiveHidingState(sm);
+            return;
         }
         
-        // Right after a new destination is set, the path may not be computed yet, so this can be
-        // true before the guard has moved.
-        if (sm.nav.remainingDistance <= sm.nav.stoppingDistance)
+        // Right after a new destination is set, the path may not be computed yet, and the
+        // remaining distance is not known until it is.
+        if (!sm.nav.pathPending && sm.nav.remainingDistance <= sm.nav.stoppingDistance)
         {
             // Handing over the sighting is what makes the aid guard start chasing.
             sm.aid.GetComponentInParent<EnemySight>().personalLastSighting = sm.enemySight.personalLastSighting;

@@ -70,14 +70,16 @@ public class AISearchAreaState : AbstractNPCState
             AlertSystem.RemoveAlert(1);
             sm.hasAlert = false;
             sm.CurrentState = new AIPatrollingState(sm);
+            // The search is over: the patrol state answers a sighting from the next frame.
+            return;
         }
         // Counted after the check, so the state lasts at least one frame.
         totalSearchTimer += Time.deltaTime;
 
-        // count can end up past the end if the shared list shrinks.
+        // count can end up past the end if the shared list shrinks, so it wraps round the list.
         if (closeHidingPlaces.Count > 0)
         {
-            sm.nav.destination = closeHidingPlaces[count].position;    
+            sm.nav.destination = closeHidingPlaces[count % closeHidingPlaces.Count].position;    
         }
         
         

@@ -7,9 +7,13 @@ public abstract class AbstractNPCStateMachine : MonoBehaviour
     // Called in Start
     public void Start ()
     {
-        // Subscribes in Start and never unsubscribes, so a destroyed guard stays in the event's
-        // list.
+        // Subscribes in Start; OnDestroy takes a destroyed guard out of the event's list.
         StatTracking.PlayerDeath += PlayerDied;
+    }
+
+    void OnDestroy ()
+    {
+        StatTracking.PlayerDeath -= PlayerDied;
     }
 
     // Internal state machine

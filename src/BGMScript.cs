@@ -6,10 +6,13 @@ public class BGMScript : MonoBehaviour {
     AudioSource audioSource;
 
     void Start () {
-        // The static event keeps a reference to this handler after the object is gone, as nothing
-        // here unsubscribes.
+        // The static event keeps this handler until OnDestroy removes it.
         StatTracking.PlayerDeath += PlayerDied;
         audioSource = GetComponent<AudioSource>();
+    }
+
+    void OnDestroy () {
+        StatTracking.PlayerDeath -= PlayerDied;
     }
 
     void Update () {

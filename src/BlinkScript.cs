@@ -46,7 +46,7 @@ public class BlinkScript : MonoBehaviour {
        
 
         //Obstacle layers
-        obstacles = Physics.OverlapSphere(Vector3.zero, float.MaxValue, LayerMask.NameToLayer("Obstacles"));
+        obstacles = Physics.OverlapSphere(Vector3.zero, float.MaxValue, 1 << LayerMask.NameToLayer("Obstacles"));
 
 		stats = gameObject.GetComponent<StatTracking>();
         animation = gameObject.GetComponent<IAnimation>();
@@ -107,6 +107,7 @@ public class BlinkScript : MonoBehaviour {
           Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
         RaycastHit hit;
         bool foundCollision = false;
+        float nearest = float.MaxValue;
         for (int k = 0; k < obstacles.Length; k++)
         {
             Collider ob = obstacles[k];
@@ -116,8 +117,9 @@ public class BlinkScript : MonoBehaviour {
             
             if (ob != null)
             {
-                if(ob.Raycast(ray, out hit, blinkRange + (focusPoint.transform.position - ray.origin).magnitude))
+                if(ob.Raycast(ray, out hit, blinkRange + (focusPoint.transform.position - ray.origin).magnitude) && hit.distance < nearest)
                 {
+                    nearest = hit.distance;
                     marker.SetActive(true);
                     
                     
@@ -128,9 +130,8 @@ public class BlinkScript : MonoBehaviour {
                     // from the wall, not inside it.
                     teleportPosition = newMarkerPosition + (hit.normal * teleportBufferSize);
 
+                    // Every obstacle is tried, so the nearest hit sets the marker.
                     foundCollision = true;
-                    // Stops at the first obstacle in list order, not the nearest hit.
-                    break;
                 }
             }
         }

@@ -34,9 +34,8 @@ public class CrossbowProjectile : MonoBehaviour
 
     public void FirePistol (Transform player)
     {
-        // NameToLayer gives a layer index, not a mask, and the ray points along world forward, not
-        // towards the player.
-        if (!Physics.Raycast (transform.position, Vector3.forward, 100, LayerMask.NameToLayer("Player")))
+        // The shot hurts when the ray towards the player reaches the Player layer.
+        if (Physics.Raycast (transform.position, player.position - transform.position, 100, 1 << LayerMask.NameToLayer("Player")))
                 
                 player.gameObject.GetComponent<StatTracking>().TakeDamage(pistolDamage);
         

@@ -55,7 +55,7 @@ public class DetectItemsScript : MonoBehaviour
 
             NPCHealth npc = other.gameObject.GetComponent<NPCHealth>();
             // Only dead NPCs can give a disguise; one dying while already inside the trigger is
-            // not added until it re-enters.
+            // added by OnTriggerStay.
             if (npc.isDead)
             {
                 if(!objectsInVicinity.Contains(other))
@@ -66,6 +66,14 @@ public class DetectItemsScript : MonoBehaviour
         }
 
         Debug.Log("Objects in vicinity: " + objectsInVicinity.Count);
+    }
+
+    void OnTriggerStay(Collider other)
+    {
+        if (other.gameObject.CompareTag("NPC") && other.gameObject.GetComponent<NPCHealth>().isDead && !objectsInVicinity.Contains(other))
+        {
+            objectsInVicinity.Add(other);
+        }
     }
 
     void OnTriggerExit(Collider other)

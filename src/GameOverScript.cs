@@ -11,10 +11,15 @@ public class GameOverScript : MonoBehaviour
     void Start()
     {
         menu.SetActive(false);
-        // Subscribes to a static event with no matching unsubscribe.
+        // A static event: OnDestroy unsubscribes, so a reloaded level leaves no stale handler.
         StatTracking.PlayerDeath += PlayerDied;
         // Requires an object named exactly "GameStateMachine" in the loaded scenes.
         gsm = GameObject.Find("GameStateMachine").GetComponent<GameStateMachine>();
+    }
+
+    void OnDestroy()
+    {
+        StatTracking.PlayerDeath -= PlayerDied;
     }
 
     void PlayerDied()

@@ -30,7 +30,7 @@ public class HealthCircleHUD : MonoBehaviour {
         if (percentage > midPoint) {
             // Remaps (midPoint, 1] onto [0, 1]; with midPoint 0.5 and 75% health the factor is
             // 0.5.
-            dial.color = Color.Lerp(medColor, fullColor, ((1f/midPoint) * (percentage - midPoint)));
+            dial.color = Color.Lerp(medColor, fullColor, ((percentage - midPoint) / (1f - midPoint)));
         } else {
             // Remaps [0, midPoint] onto [0, 1], so medColor is reached exactly at midPoint.
             dial.color = Color.Lerp(lowColor, medColor, ((1f/midPoint) * percentage));

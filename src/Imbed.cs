@@ -19,7 +19,8 @@ public class Imbed : MonoBehaviour {
     private void ArrowStick(Collision col)
     {
         // Removing the Rigidbody and Collider after parenting keeps the projectile moving with the
-        // target and stops further collisions.
+        // target and stops further collisions; hit keeps a second contact in the same step out.
+        hit = true;
         transform.parent = col.transform;
         Destroy(GetComponent<Rigidbody>());
         Destroy(GetComponent<Collider>());

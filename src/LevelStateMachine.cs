@@ -22,6 +22,11 @@ public class LevelStateMachine : MonoBehaviour
         StatTracking.PlayerDeath += PlayerDied;
     }
 
+    void OnDestroy()
+    {
+        StatTracking.PlayerDeath -= PlayerDied;
+    }
+
     void PlayerDied()
     {
         CurrentState = new GameOverState(this);

@@ -153,7 +153,8 @@ public class PauseMenuManager : MonoBehaviour {
 
         Paused = false;
 
-        // This is a static event and the flag is one-way. Nothing here ever clears disablePause.
+        // This is a static event, left in OnDestroy, and the flag is one-way. Nothing here ever
+        // clears disablePause.
         StatTracking.PlayerDeath += DisablePause;
     }
     void Update() {
@@ -164,6 +165,10 @@ public class PauseMenuManager : MonoBehaviour {
 
     void onDestroy() {
         Paused = false;
+    }
+
+    void OnDestroy() {
+        StatTracking.PlayerDeath -= DisablePause;
     }
 
     void OnApplicationFocus (bool hasFocus){

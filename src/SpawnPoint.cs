@@ -103,8 +103,8 @@ public class SpawnPoint : MonoBehaviour {
                     movement.nav.destination = transform.position;
 
                     // Destroyed only once it reaches the spawn point within the agent's stopping
-                    // distance.
-                    if (movement.nav.remainingDistance <= movement.nav.stoppingDistance)
+                    // distance, measured on a path that is no longer pending.
+                    if (!movement.nav.pathPending && movement.nav.remainingDistance <= movement.nav.stoppingDistance)
                     {
                         activated = false;
                         movement.nav.Stop();

@@ -167,8 +167,9 @@ public class ThirdPersonOrbitCam : MonoBehaviour {
         {
             try
             {
-                // A hit on a trigger or on the player does not block the view.
-                if (hit.transform != player && !hit.transform.GetComponent<Collider>().isTrigger)                                        // ... if it is not the player...
+                // A hit on a trigger or on the player does not block the view. The collider hit is
+                // read from the hit, as hit.transform may be a body that has none of its own.
+                if (hit.transform != player && !hit.collider.isTrigger)                                        // ... if it is not the player...
                 {
                     return false;                                                           // ... This position isn't appropriate.
                 }
@@ -193,7 +194,7 @@ public class ThirdPersonOrbitCam : MonoBehaviour {
             try
             {
                 // ... if it is not the character...
-                if (hit.transform != player && hit.transform != transform && !hit.transform.GetComponent<Collider>().isTrigger)
+                if (hit.transform != player && hit.transform != transform && !hit.collider.isTrigger)
                 {
                     return false;                                                           // ... This position isn't appropriate.
                 }

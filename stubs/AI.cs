@@ -11,6 +11,12 @@ namespace UnityEngine.AI
 
         public bool isStopped { get; set; }
 
+        // The straight path is ready as soon as the destination is set.
+        public bool pathPending
+        {
+            get { return false; }
+        }
+
         public Vector3 destination
         {
             get { return hasTarget ? target : transform.position; }

@@ -309,8 +309,12 @@ namespace UnityEngine
                 o.destroyed = true;
         }
 
+        // OnDestroy goes to each behaviour that woke, while it is still whole.
         static void MarkDestroyed(GameObject go)
         {
+            foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
+                    Call(mb, "OnDestroy", null);
             go.destroyed = true;
             foreach (Component c in go.components)
                 c.destroyed = true;

@@ -65,17 +65,20 @@ namespace UnityEngine
 
         public void Play()
         {
+            Use();
             isPlaying = true;
             Console.WriteLine("[audio] " + clip.name);
         }
 
         public void PlayOneShot(AudioClip clip)
         {
+            Use();
             Console.WriteLine("[audio] " + clip.name);
         }
 
         public void Stop()
         {
+            Use();
             isPlaying = false;
         }
     }

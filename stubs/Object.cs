@@ -18,6 +18,13 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
+        // Using a destroyed object throws, as in the engine.
+        internal void Use()
+        {
+            if (destroyed)
+                throw new MissingReferenceException("The " + GetType().Name + " " + name + " has been destroyed but you are still trying to access it.");
+        }
+
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = (object)a == null || a.destroyed;
@@ -121,6 +128,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            Use();
             if (active == value)
                 return;
             active = value;
@@ -434,6 +442,13 @@ namespace UnityEngine
 
     public class MissingComponentException : Exception
     {
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 
     // Copies a GameObject with its children and components, as Instantiate does.

@@ -12,9 +12,14 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
 
+        // The body's transform where the collider belongs to a Rigidbody, as in the engine.
         public Transform transform
         {
-            get { return collider.transform; }
+            get
+            {
+                Rigidbody body = collider.GetComponentInParent<Rigidbody>();
+                return body != null ? body.transform : collider.transform;
+            }
         }
     }
 
@@ -242,7 +247,11 @@ namespace UnityEngine
             foreach (var pair in now)
             {
                 if (touching.Contains(pair))
+                {
+                    if (pair.Item1.isTrigger || pair.Item2.isTrigger)
+                        Notify(pair, "OnTriggerStay");
                     continue;
+                }
                 if (pair.Item1.isTrigger || pair.Item2.isTrigger)
                     Notify(pair, "OnTriggerEnter");
                 else if (pair.Item1.GetComponentInParent<Rigidbody>() != null || pair.Item2.GetComponentInParent<Rigidbody>() != null)

@@ -150,10 +150,14 @@ public class GameFlowTests
         Assert.False(gameOver.HUD.activeSelf);
         Assert.True(gameOver.menu.activeSelf);
         Assert.True(Cursor.visible);
-        Play.Level();
+        // The restarted level's menu and music answer the next death, and the old ones do not.
+        Play.Run("click=GameOverRestart");
+        Play.Run("*12");
+        Play.Run("click=Start");
         Play.Run("Escape");
         Kill();
         Assert.Equal(1f, Time.timeScale);
+        Assert.True(Play.Get<GameOverScript>("GameOver").menu.activeSelf);
     }
 
     [Fact]

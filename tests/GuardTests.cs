@@ -59,6 +59,39 @@ public class GuardTests
     }
 
     [Fact]
+    public void SearchOutlivesASpotLeavingRangeAndEndsBeforeTheNextSighting()
+    {
+        Play.Level();
+        Keep("GuardSpawn");
+        GameObject guard = Play.Guard("Guard"), player = Play.Player;
+        AIMovement sm = guard.GetComponent<AIMovement>();
+        Transform first = Play.Find("HidingSpot1").transform, second = Play.Find("HidingSpot2").transform;
+        Put(first.gameObject, 20f, 8f);
+        Put(player, 20f, 5f);
+        Play.Run("*2");
+        Put(player, -50f, -50f);
+        for (int i = 0; i < 1000 && sm.nav.destination != second.position; i++)
+            Play.Run("");
+        // The first spot leaves range while the guard heads for the second.
+        Put(first.gameObject, -50f, -50f);
+        Play.Run("");
+        Assert.IsType<AISearchAreaState>(sm.CurrentState);
+        player.transform.position = guard.transform.position + guard.transform.forward * 5f;
+        Play.Run("*2");
+        Assert.IsType<AIShootingState>(sm.CurrentState);
+        // The player shows as the chase wait ends: with no spot in range the search ends on its
+        // first frame, and the patrol then takes up the sighting and raises the alert again.
+        Put(second.gameObject, -50f, -50f);
+        Put(player, -50f, -50f);
+        for (int i = 0; i < 1000 && (!(sm.CurrentState is AIChasingState) || sm.chaseTimer + Time.deltaTime < sm.chaseWaitTime); i++)
+            Play.Run("");
+        player.transform.position = guard.transform.position + guard.transform.forward * 5f;
+        Play.Run("*3");
+        Assert.IsType<AIShootingState>(sm.CurrentState);
+        Assert.Equal(1, AlertSystem.NumberOfAlerts);
+    }
+
+    [Fact]
     public void PistolShotHurtsAndCrossbowBoltSticksThenGoes()
     {
         Play.Level();
@@ -66,6 +99,10 @@ public class GuardTests
         GameObject player = Play.Player;
         Put(player, 20f, 5f);
         Play.Run("*2");
+        Assert.Equal(90, player.GetComponent<StatTracking>().Health);
+        // A shot whose animation event comes once the player is out of range misses.
+        Put(player, 20f, 150f);
+        Play.Guard("Guard").SendMessage("FirePistol");
         Assert.Equal(90, player.GetComponent<StatTracking>().Health);
         Play.Find("GuardSpawn").SetActive(false);
         Put(player, -20f, 6f);
@@ -307,5 +344,15 @@ public class GuardTests
         Play.Run("");
         Assert.Empty(sight.aidInRange);
         Assert.Same(aid, sight.aidInRange);
+        // With no aid to run to, a sighting at its waypoint sends it straight into hiding.
+        Put(worker, 14f, 8f);
+        Put(Play.Player, 14f, 4f);
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        Play.Run("*3");
+        Console.SetOut(console);
+        Assert.IsType<AIPassiveHidingState>(State(worker));
+        Assert.DoesNotContain("Error", output.ToString());
     }
 }

@@ -49,10 +49,15 @@ public class PlayerTests
     {
         Play.Level();
         Transform cam = Camera.main.transform;
-        Play.Find("Wall").transform.position = new Vector3(0f, 2f, -2f);
+        // A body whose collider is on a child blocks the view as a wall does.
+        GameObject cart = new GameObject("Cart", typeof(Rigidbody));
+        GameObject side = new GameObject("Side", typeof(BoxCollider));
+        side.GetComponent<BoxCollider>().size = new Vector3(10f, 3f, 1f);
+        side.transform.parent = cart.transform;
+        cart.transform.position = new Vector3(0f, 2f, -2f);
         Play.Run("*30");
         Assert.True(cam.position.z > -1.55f, "camera at " + cam.position);
-        Play.Find("Wall").transform.position = new Vector3(0f, 1f, 15f);
+        cart.SetActive(false);
         Play.Run("Mouse_Y=1 *20");
         Assert.Equal(330f, cam.eulerAngles.x, 1);
         Play.Run("Mouse_Y=-1 *30");
@@ -103,7 +108,9 @@ public class PlayerTests
         Play.Run("Mouse1 *2");
         Assert.True(blink.marker.activeSelf);
         Assert.Equal(10f, Vector3.Distance(blink.marker.transform.position, blink.focusPoint.transform.position), 3);
-        Play.Find("Wall").transform.position = new Vector3(0f, 2f, 8f);
+        // Of two obstacles on the aim, the nearer stops the blink, whatever their order.
+        Play.Find("Wall").transform.position = new Vector3(0f, 2f, 10f);
+        Play.Find("Crate").transform.position = new Vector3(0f, 2.5f, 8f);
         Play.Run("Mouse1");
         Assert.Equal(7.5f, blink.marker.transform.position.z, 3);
         Play.Run("Mouse1 Jump");
@@ -120,6 +127,7 @@ public class PlayerTests
         Assert.False(blink.endTeleportParticle.isPlaying);
         // Looking level at the low wall from 6 m, the check ray passes over it, and so does the blink.
         Play.Find("Wall").transform.position = new Vector3(0f, 1f, 15f);
+        Play.Find("Crate").transform.position = new Vector3(-8f, 0.5f, 12f);
         player.transform.position = new Vector3(0f, 1f, 9f);
         Play.Run("Mouse1");
         Vector3 from = blink.focusPoint.transform.position;
@@ -212,8 +220,10 @@ public class PlayerTests
     {
         Play.Level();
         GameObject guard = Play.Guard("CrossbowGuard");
-        guard.GetComponent<NPCHealth>().TakeDamage(100f);
+        // It dies already beside the player.
         guard.transform.position = new Vector3(0f, 1f, 0.8f);
+        Play.Run("");
+        guard.GetComponent<NPCHealth>().TakeDamage(100f);
         Play.Run("");
         Assert.NotNull(Play.Find("NPCText"));
         Play.Run("E");
