@@ -34,13 +34,13 @@ public class ControlsTutorial : MonoBehaviour {
 		if (showMsg) {			
 			// Alpha rises or falls 0.5 per second, so a full fade takes about 2 seconds; it may
 			// overshoot slightly past 1 or below 0.
-			if (textColor.a <= 1) {
-				// OnGUI can run several times per frame, which speeds up the fade.
+			// OnGUI can run several times per frame, so the fade steps only when it draws.
+			if (textColor.a <= 1 && Event.current.type == EventType.Repaint) {
 				textColor.a += 0.5f * Time.deltaTime;
 			}
 		}
 		else {			
-			if (textColor.a > 0) {
+			if (textColor.a > 0 && Event.current.type == EventType.Repaint) {
 				textColor.a -= 0.5f * Time.deltaTime;
 			}
 		}

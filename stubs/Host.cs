@@ -140,7 +140,11 @@ namespace UnityEngine
             Broadcast("Update");
             RunRoutines();
             Broadcast("LateUpdate");
+            // As in the engine, OnGUI runs once to lay out and once to draw in each frame.
+            Event.current.type = EventType.Layout;
+            Broadcast("OnGUI");
             Drawn.Clear();
+            Event.current.type = EventType.Repaint;
             Broadcast("OnGUI");
             foreach (Object o in pendingDestroys.ToArray())
                 DestroyNow(o);

@@ -145,6 +145,14 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
     }
 
+    public enum EventType { Layout, Repaint }
+
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type;
+    }
+
     public static class GUI
     {
         public static void Label(Rect position, string text, GUIStyle style)
