@@ -117,7 +117,7 @@ public class BlinkScript : MonoBehaviour {
             
             if (ob != null)
             {
-                if(ob.Raycast(ray, out hit, blinkRange + (focusPoint.transform.position - ray.origin).magnitude) && hit.distance < nearest)
+                if(ob.Raycast(ray, out hit, distance) && hit.distance < nearest)
                 {
                     nearest = hit.distance;
                     marker.SetActive(true);

@@ -28,8 +28,6 @@ public class MouseInputScript : MonoBehaviour
 
     Vector3 ScreenToWorld(Vector3 mousePos)
     {
-        Vector3 worldPos = Camera.main.ScreenToWorldPoint(mousePos);
-
-        return worldPos;
+        return Camera.main.ScreenToWorldPoint(mousePos);
     }
 }

@@ -223,11 +223,8 @@ public class MovementScript : MonoBehaviour
 		// Set the origin of the ray equal to the player position.
 		groundingRay.origin = this.transform.position;
 
-		// Bool variable.
-		bool hit = Physics.Raycast(groundingRay, out hitInfo, groundingDistance);
-
 		// Return the results.
-		return hit;
+		return Physics.Raycast(groundingRay, out hitInfo, groundingDistance);
 	}
 	// detects holds to determine when walking is activated
 	void ListenForWalk()

@@ -30,7 +30,7 @@ public class NPCHealth : MonoBehaviour {
             // No clamp: a 150 hit on 100 health leaves -50, still counted as dead.
             currentHealth -= damage;
 
-            print(((AbstractNPCStateMachine)sm).GetType().ToString() + " is taking damage");
+            print(sm.GetType().ToString() + " is taking damage");
 
             if (currentHealth <= 0)
             {

@@ -65,10 +65,9 @@ public class SpawnPoint : MonoBehaviour {
 	{
         activated = true;
         activeTimer = 0;
-		GameObject a = Instantiate (enemy, this.transform.position, Quaternion.identity, this.transform);
-        spawnedEnemy = a;
-        a.transform.parent = this.transform;
-		this.movement = a.GetComponent<AbstractNPCStateMachine> ();
+		spawnedEnemy = Instantiate (enemy, this.transform.position, Quaternion.identity, this.transform);
+        spawnedEnemy.transform.parent = this.transform;
+		this.movement = spawnedEnemy.GetComponent<AbstractNPCStateMachine> ();
 		if (this.movement == null) {
 			print ("cant do that");
 		}
