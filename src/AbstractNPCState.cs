@@ -8,11 +8,11 @@ public abstract class AbstractNPCState : IAIState
     /// <summary>
     /// The shared machine, as the base type; concrete states also keep their own typed reference.
     /// </summary>
-    protected AbstractNPCStateMachine bb;
+    protected AbstractNPCStateMachine stateMachine;
     public abstract void PlayerDied ();
     public AbstractNPCState(AbstractNPCStateMachine sm)
     {
-        bb = sm;
+        stateMachine = sm;
     }
 
     public virtual void Update ()
@@ -23,6 +23,6 @@ public abstract class AbstractNPCState : IAIState
     public virtual void TakeDamage ()
     {
         // Transition to hit state
-        bb.CurrentState = new NPCHitState(bb);
+        stateMachine.CurrentState = new NPCHitState(stateMachine);
     }
 }

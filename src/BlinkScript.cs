@@ -144,9 +144,9 @@ public class BlinkScript : MonoBehaviour {
 
         //Camera, position of focusPoint, distance, raycasting to mouseposition
         Vector3 direction = focusPoint.transform.position - point;
-        Vector3 velocity = direction.normalized * blinkRange;
+        Vector3 offset = direction.normalized * blinkRange;
 
-        marker.transform.position = velocity + focusPoint.transform.position;
+        marker.transform.position = offset + focusPoint.transform.position;
         teleportPosition = marker.transform.position;
         }
     }

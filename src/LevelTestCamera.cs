@@ -14,9 +14,9 @@ public class LevelTestCamera : MonoBehaviour {
 	/// Debug fly camera: arrow/WASD axes rotate and Space moves forward.
 	/// </summary>
 	void FixedUpdate () {
-        float mouseX = Input.GetAxis("Horizontal") * rotationSpeed * Time.fixedDeltaTime;
-        float mouseY = Input.GetAxis("Vertical") * rotationSpeed * Time.fixedDeltaTime;
-        transform.Rotate(-1f * mouseY, mouseX, 0);
+        float horizontal = Input.GetAxis("Horizontal") * rotationSpeed * Time.fixedDeltaTime;
+        float vertical = Input.GetAxis("Vertical") * rotationSpeed * Time.fixedDeltaTime;
+        transform.Rotate(-1f * vertical, horizontal, 0);
         if (Input.GetKey(KeyCode.Space))
         {
             // Translate defaults to local space, so local forward is the camera's own forward;

@@ -18,10 +18,10 @@ public class MouseInputScript : MonoBehaviour
         // Looked up by tag every frame; an object tagged Input Indicator must exist, or this
         // throws.
         GameObject indicator = GameObject.FindGameObjectWithTag("Input Indicator");
-        RectTransform transform = indicator.GetComponent<RectTransform>();
+        RectTransform indicatorTransform = indicator.GetComponent<RectTransform>();
         // Screen pixels are used directly, so the indicator lines up only if its anchor sits at
         // the canvas's lower-left corner.
-        transform.anchoredPosition = new Vector2(mousePos.x, mousePos.y);
+        indicatorTransform.anchoredPosition = new Vector2(mousePos.x, mousePos.y);
 
         marker.transform.position = ScreenToWorld(mousePos);
     }
